@@ -77,6 +77,9 @@ public class CameraBehaviour : MonoBehaviour {
 		if (Input.GetKeyDown (KeyCode.Mouse0)) {
 			StartCoroutine (ClickDragCoroutine ());
 		} 
+		if (Input.GetKeyDown (KeyCode.Mouse1)) {
+			StartCoroutine (ClickRotateCoroutine ());
+		}
 		WaveMeter = Mathf.Clamp01 (WaveMeter);
 		InGameUI.Instance.SetWaveMeter (WaveMeter);
 	}

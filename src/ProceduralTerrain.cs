@@ -16,7 +16,7 @@ public class ProceduralTerrain : MonoBehaviour {
 			Seed = UnityEngine.Random.Range(0, 100000); 
 		}
 
-		NoiseModule = new RidgedMultifractal ();
+		NoiseModule = new RidgedMultifractal () { Seed = Seed, Frequency = Frequency, Lacunarity = Lacunarity };
 
 		UpdateTerrain ();
 	}

@@ -149,9 +149,9 @@ public class ShipGen : MonoBehaviour {
     }
 
     void GenerateShip (Vector3 startPoint, Vector3 endPoint) {
-        // A draw like this lands in the prefab whose cumulative weight span contains w; with
-        // weights {1,3}, w in [0,1) picks boats[0] and w in [1,3) picks boats[1].
-        float w = Random.Range(0, totalWeight - 1);
+        // w is drawn from 0 to totalWeight and lands in the prefab whose cumulative weight span
+        // contains it; with weights {1,3}, w in [0,1) picks boats[0] and w in [1,4) picks boats[1].
+        float w = Random.Range(0, totalWeight);
         float curSum = 0;
 
         GameObject newBoat = null;

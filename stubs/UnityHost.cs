@@ -62,6 +62,8 @@ namespace UnityEngine {
 		/// <summary>The scene last loaded, and whether Application.Quit was called.</summary>
 		public static string Scene { get; private set; }
 		public static bool Quitting { get { return quit; } }
+		/// <summary>The scene's active objects, children included.</summary>
+		public static List<GameObject> Objects { get { return scene.FindAll(g => g.activeInHierarchy); } }
 
 		public static void AddScene(string name, Action build) { scenes[name] = build; }
 		public static void AddResource(string path, Object asset) { Resources.assets[path] = asset; }
@@ -124,7 +126,7 @@ namespace UnityEngine {
 			}
 			Scene = name;
 			Time.timeSinceLevelLoad = 0;
-			Console.WriteLine("Scene: " + name);
+			Console.WriteLine("Loaded scene: " + name);
 			scenes[name]();
 		}
 

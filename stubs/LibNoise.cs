@@ -39,12 +39,12 @@ namespace LibNoise.Generator {
 		public int Seed;
 		public double Frequency = 1;
 		public double Lacunarity = 2;
-		public int OctaveCount = 6;
+		const int Octaves = 6;
 
 		public double GetValue(double x, double y, double z) {
 			x *= Frequency; y *= Frequency; z *= Frequency;
 			double value = 0, weight = 1, amplitude = 1;
-			for (int i = 0; i < OctaveCount; i++) {
+			for (int i = 0; i < Octaves; i++) {
 				double signal = 1 - Math.Abs(Gradient.Noise(x, y, z, Seed + i));
 				signal *= signal * weight;
 				weight = Math.Clamp(signal * 2, 0, 1);

@@ -2,7 +2,6 @@
 // prefabs in code, wires them as the scene files would, loads "Loader", then runs frames and feeds
 // the typed commands of the README as input.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@
 // contacts. Host holds the calls that Unity's own host makes: scenes and assets are registered by
 // the program that starts the game, which also sets input and runs each frame.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 

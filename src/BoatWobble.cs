@@ -35,7 +35,7 @@ public class BoatWobble : MonoBehaviour {
 
 			// The height offset stays within plus or minus WobbleYIntensity, 0.07 by default.
 			transform.position = origPos + new Vector3 (0, Mathf.Sin(angleY) * WobbleYIntensity);
-			transform.rotation = origRot * Quaternion.AngleAxis (Mathf.Sin (angleRotR * WobbleRotRIntensity), transform.right) * Quaternion.AngleAxis (Mathf.Cos (angleRotU) * WobbleRotUIntensity, transform.up);
+			transform.rotation = origRot * Quaternion.AngleAxis (Mathf.Sin (angleRotR) * WobbleRotRIntensity, transform.right) * Quaternion.AngleAxis (Mathf.Cos (angleRotU) * WobbleRotUIntensity, transform.up);
 		} else {
 			// t is 0 at GameStarting and 1 after SinkDuration seconds. SmoothStep clamps t, so
 			// after that the tilt and sink continue at their full per-frame rate.

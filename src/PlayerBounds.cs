@@ -30,6 +30,7 @@ public class PlayerBounds : MonoBehaviour {
 	void Start () {
 		if (Instance && Instance != this) {
 			Destroy (this);
+			return;
 		}
 		Instance = this;
 	}

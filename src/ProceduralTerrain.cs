@@ -42,7 +42,8 @@ public class ProceduralTerrain : MonoBehaviour {
 				// Falloff is 0.3 within half of maxDist, sloping down to 0.2 at 0.6 of maxDist and
 				// beyond.
 				double delta = Math.Max(Math.Min (0.6 - Vector2.Distance (d, center) / maxDist, 0.1), 0) + 0.2;
-				delta *= NoiseModule.GetValue(x, z, x+z);
+				// Sampled from 0 to 1 across the heightmap: gradient noise is zero at whole numbers.
+				delta *= NoiseModule.GetValue((double)x / terrainData.heightmapWidth, (double)z / terrainData.heightmapHeight, (double)(x+z) / terrainData.heightmapWidth);
 				terrainMap[x, z] = (float)delta;
 				min = Mathf.Min ((float)min, (float)delta);
 				max = Mathf.Max ((float)max, (float)delta);

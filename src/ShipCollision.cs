@@ -31,7 +31,7 @@ public class ShipCollision : MonoBehaviour {
                 a = c.gameObject.GetComponentInChildren<ShipAI>();
             }
 
-            if (ai) {
+            if (ai && !ai.Sinking) {
                 if (a) {
                     ai.Health -= a.AvoidanceRadius;
                     if (ai.Health <= 0) {
@@ -48,8 +48,8 @@ public class ShipCollision : MonoBehaviour {
                         // The format gives two-digit names BoatCollision01 to BoatCollision12; the
                         // int Range excludes 13.
                         SoundEffectManager.PlaySound("BoatCollision" + Random.Range(1, 13).ToString("00.##"), 0.5f);
-                        // Removing this component before setting Sinking stops later triggers from
-                        // exploding the same ship again.
+                        // Destroy only takes effect after this step, so a second contact in the
+                        // same step is skipped by the Sinking check above.
                         Destroy(this);
                         ai.Sinking = true;
 

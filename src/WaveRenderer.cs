@@ -31,6 +31,7 @@ public class WaveRenderer : MonoBehaviour {
     private void OnDisable() {
         Destroy(CamObj);
         m_RenderTexture.DiscardContents();
+        Destroy(m_RenderTexture);
     }
 
     public Material PlaneDrawMaterial {
@@ -47,7 +48,7 @@ public class WaveRenderer : MonoBehaviour {
         Bounds b = r.bounds;
 
         if (m_WaveCam) {
-            m_WaveCam.transform.position = Vector3.zero + Vector3.up;
+            m_WaveCam.transform.position = b.center + Vector3.up;
             m_WaveCam.transform.forward = -Vector3.up;
             m_WaveCam.targetTexture = m_RenderTexture;
             // The ortho size is half the renderer's x extent, so the capture spans this object's

@@ -5,11 +5,7 @@ using System;
 namespace LibNoise {
 	/// <summary>Gradient noise on a unit lattice, about -1 to 1; each seed shuffles the gradients.</summary>
 	static class Gradient {
-		// The lattice is shifted off whole numbers, where gradient noise is always zero.
-		const double Shift = 0.3183;
-
 		public static double Noise(double x, double y, double z, int seed) {
-			x += Shift; y += Shift; z += Shift;
 			int ix = (int)Math.Floor(x), iy = (int)Math.Floor(y), iz = (int)Math.Floor(z);
 			double fx = x - ix, fy = y - iy, fz = z - iz;
 			double u = Fade(fx), v = Fade(fy), w = Fade(fz);

@@ -58,8 +58,9 @@ namespace UnityEngine {
 		public void SetActive(bool value) {
 			if (active == value) return;
 			bool was = live;
+			if (was && !value) Host.Message(this, "OnDisable", true);
 			active = value;
-			if (was != live) Host.Message(this, live ? "OnEnable" : "OnDisable", true);
+			if (!was && live) Host.Message(this, "OnEnable", true);
 		}
 
 		/// <summary>A RectTransform takes the place of the Transform, as it does for UI objects.</summary>

@@ -125,6 +125,15 @@ public class JobTests {
 		var waves = Find<WaveRenderer> ();
 		Assert.Same (waves.m_RenderTexture, waves.m_WaveCam.targetTexture);
 		Assert.Equal (200, waves.m_WaveCam.orthographicSize);
+		Run ("frames 1");
+		Assert.Equal (sea.x, waves.m_WaveCam.transform.position.x, 1);
+		Assert.Equal (sea.z, waves.m_WaveCam.transform.position.z, 1);
+		var texture = waves.m_RenderTexture;
+		waves.gameObject.SetActive (false);
+		waves.gameObject.SetActive (true);
+		Run ("frames 1");
+		Assert.False (texture);
+		Assert.Same (waves.m_RenderTexture, waves.m_WaveCam.targetTexture);
 	}
 
 	[Fact]

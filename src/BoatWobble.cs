@@ -51,7 +51,6 @@ public class BoatWobble : MonoBehaviour {
 	public void GameStarting() {
 		isStarting = true;
 		startTime = Time.time;
-		var collisionSound = "BoatCollision09";
-		SoundEffectManager.PlaySoundAtTime (collisionSound, 1.6f);
+		SoundEffectManager.PlaySoundAtTime ("BoatCollision09", 1.6f);
 	}
 }

@@ -22,8 +22,8 @@ public class RockGen : MonoBehaviour {
 		for (int x = minx; x < bounds.max.x; x += Granularity) {
 			for (int z = minz; z < bounds.max.z; z += Granularity) {
 				// Dividing by the max corner ties the noise scale to the bounds size.
-				float xPer = (float)x / bounds.max.x;
-				float zPer = (float)z / bounds.max.z;
+				float xPer = x / bounds.max.x;
+				float zPer = z / bounds.max.z;
 				var perl = Mathf.PerlinNoise (xPer * Frequency, zPer * Frequency);
 				// Only noise above spawnThreshold, 0.9 by default, places a rock at height 1.
 				if (perl > spawnThreshold) {

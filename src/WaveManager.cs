@@ -43,7 +43,7 @@ public class WaveManager : MonoBehaviour {
                 if(!s.PlaneObject) {
                     // The billboard is created lazily on the first step, since AddWave only queues
                     // data.
-                    s.PlaneObject = Instantiate<GameObject>(Resources.Load<GameObject>("WaveBillboard"));
+                    s.PlaneObject = Instantiate(Resources.Load<GameObject>("WaveBillboard"));
                     s.PlaneObject.GetComponentInChildren<Renderer>().material.SetFloat("_Offset", s.SinOffset);
                     s.PlaneObject.GetComponentInChildren<Renderer>().material.SetFloat("_Frequency", 1f);
                 }

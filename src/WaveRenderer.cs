@@ -20,7 +20,7 @@ public class WaveRenderer : MonoBehaviour {
         m_WaveCam.clearFlags = CameraClearFlags.SolidColor;
         // Mid grey is the neutral background the billboards are drawn over.
         m_WaveCam.backgroundColor = new Color(0.5f, 0.5f, 0.5f);
-        m_WaveCam.cullingMask = LayerMask.GetMask(new string[] { "WaveBillboard" });
+        m_WaveCam.cullingMask = LayerMask.GetMask("WaveBillboard");
         m_WaveCam.orthographic = true;
         WaveHeight = Resources.Load<Texture2D>("Textures/WaveHeight");
 

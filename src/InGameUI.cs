@@ -79,9 +79,9 @@ public class InGameUI : MonoBehaviour {
 		destWaveMeter = Mathf.Clamp01 (wave);
 	}
 
-	public void AddToWaveMeter(float deaths) {
+	public void AddToWaveMeter(float wave) {
 		// Adds to the currently shown value, not the pending target, then clamps to 0–1.
-		destWaveMeter = (waveMeter + deaths);
+		destWaveMeter = (waveMeter + wave);
 		destWaveMeter = Mathf.Clamp01 (destWaveMeter);
 	}
 

@@ -3,14 +3,14 @@ using UnityEngine.UI;
 
 public class UIWaterAnim : MonoBehaviour {
     private void Update() {
-        Rect a = GetComponent<RawImage>().uvRect;
+        Rect uvRect = GetComponent<RawImage>().uvRect;
         // The texture scrolls one full width per second and wraps back to 0.
-        a.x += Time.deltaTime * 1f;
+        uvRect.x += Time.deltaTime * 1f;
 
-        if(a.x >= 1f) {
-            a.x = 0f;
+        if(uvRect.x >= 1f) {
+            uvRect.x = 0f;
         }
 
-        GetComponent<RawImage>().uvRect = a;
+        GetComponent<RawImage>().uvRect = uvRect;
     }
 }
